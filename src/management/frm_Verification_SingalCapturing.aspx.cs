@@ -332,7 +332,7 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
             return CdslClients_dt.Rows[0][0].ToString();
 
         }
-        return null;
+        return string.Empty;
     }
     private DataTable Fetch_MarketType(ASPxComboBox CmbTran, string ccid)
     {
