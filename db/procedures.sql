@@ -17,7 +17,7 @@ BEGIN
       ' WHEN ''NotVerifyRecord'' THEN VerifyDateTime IS NULL ELSE 1 END');
   PREPARE q FROM CONCAT('SELECT ID, SlipNumber, SlipType, ClientID, DPID, TransactionType, NsdlOffline_TransactionType,',
     ' ISIN, Quantity, TransactionDate, ExecutionDate, MarketTypeText(', @c, ', NsdlOffline_MarketType) MarketType,',
-    ' NsdlOffline_MarketType, SettlementFrom, OtherDPID, CounterClientID, CMBPID, SourceCCCMID, CCCMID, Exchange,',
+    ' NsdlOffline_MarketType, SettlementFrom, OtherDPID, CounterClientID, SUBSTRING(CounterClientID, 9, 8) OtherBenID, CMBPID, SourceCCCMID, CCCMID, Exchange,',
     ' MarketTypeText(', @c, ' OR NsdlOffline_TransactionType IN (''31'', ''32''), NsdlOffline_OtherMarketType) OtherMarketType,',
     ' NsdlOffline_OtherMarketType, SettlementTo, CHID, IF(AcceptReject = ''R'', ''Reject'', ''Accept'') AcceptReject,',
     ' RejectReason, EntryUserRole, EnteredBy, VerifyDateTime, VerifiedBy, IsHighValue, CdslOffline_NoOfCertificate,',

@@ -10,7 +10,9 @@ public class PageClient
     public const string Site = "http://127.0.0.1:8080/";
     public const string PagePath = "management/frm_Verification_SingalCapturing.aspx";
     readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Site) };
+    public static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
     public string Html = "";
+    public byte[] Body;
     public HttpResponseMessage Response;
 
     public static PageClient SignIn(string dp)
@@ -25,7 +27,8 @@ public class PageClient
     public string Send(HttpRequestMessage request)
     {
         Response = http.Send(request);
-        Html = Response.Content.ReadAsStringAsync().Result;
+        Body = Response.Content.ReadAsByteArrayAsync().Result;
+        Html = System.Text.Encoding.UTF8.GetString(Body);
         Assert.True(Response.IsSuccessStatusCode, Html);
         return Html;
     }

@@ -5,6 +5,7 @@
 <html>
 <head runat="server">
 <title>Verification of Single Capturing</title>
+<style type="text/css">#GvMatchedRecord { border-collapse: collapse; } #GvMatchedRecord > tbody > tr > td, #GvMatchedRecord > tbody > tr > th { border: 1px solid #bbb; padding: 2px 6px; }</style>
 <script type="text/javascript" src="Lookup.js"></script>
 <script type="text/javascript">
 function height() { if (window.frameElement) window.frameElement.style.height = document.body.scrollHeight + 'px'; }
@@ -103,7 +104,7 @@ function ReEnterSlip() {
 </tr>
 <tr id="trOtherDP" runat="server">
   <td runat="server">Other DP ID</td><td runat="server"><asp:TextBox ID="txtdpid" runat="server" Text='<%# Eval("OtherDPID") %>' /></td>
-  <td runat="server">Other Client ID</td><td runat="server"><asp:TextBox ID="txtclientid" runat="server" Text='<%# Eval("CounterClientID") %>' /></td>
+  <td runat="server">Other Client ID</td><td runat="server"><asp:TextBox ID="txtclientid" runat="server" Text='<%# Eval("OtherBenID") %>' /></td>
 </tr>
 <tr id="trOtherCMBP" runat="server">
   <td runat="server">CM BP ID</td><td runat="server"><asp:TextBox ID="txtcmbpid" runat="server" Text='<%# Eval("CMBPID") %>' /></td>
