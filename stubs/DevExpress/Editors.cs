@@ -32,6 +32,15 @@ namespace DevExpress.Web
             w.RenderBeginTag(tag);
         }
 
+        protected void RenderInput(HtmlTextWriter w, string value)
+        {
+            w.AddAttribute("value", value);
+            if (ReadOnly) w.AddAttribute("readonly", "readonly");
+            RenderField(w, "input");
+            w.RenderEndTag();
+            RenderClient(w, "");
+        }
+
         protected void RenderClient(HtmlTextWriter w, string members)
         {
             if (ClientInstanceName != null) w.Write("<script>var " + ClientInstanceName + "={GetValue:function(){return document.getElementById('"
@@ -55,14 +64,7 @@ namespace DevExpress.Web.ASPxEditors
             return false;
         }
 
-        protected override void Render(HtmlTextWriter w)
-        {
-            w.AddAttribute("value", Text);
-            if (ReadOnly) w.AddAttribute("readonly", "readonly");
-            RenderField(w, "input");
-            w.RenderEndTag();
-            RenderClient(w, "");
-        }
+        protected override void Render(HtmlTextWriter w) { RenderInput(w, Text); }
     }
 
     public class ASPxDateEdit : DevExpress.Web.ASPxEditBase
@@ -87,14 +89,7 @@ namespace DevExpress.Web.ASPxEditors
 
         public override void RaisePostDataChangedEvent() { if (ValueChanged != null) ValueChanged(this, EventArgs.Empty); }
 
-        protected override void Render(HtmlTextWriter w)
-        {
-            w.AddAttribute("value", Text);
-            if (ReadOnly) w.AddAttribute("readonly", "readonly");
-            RenderField(w, "input");
-            w.RenderEndTag();
-            RenderClient(w, "");
-        }
+        protected override void Render(HtmlTextWriter w) { RenderInput(w, Text); }
     }
 
     public class ListEditItem
