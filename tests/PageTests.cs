@@ -72,11 +72,12 @@ public class PageTests
     public void AnEditSavedReachesTheDatabaseAndALockinWithoutCodeShowsTheRowError()
     {
         var c = PageClient.SignIn("NSDL");
-        Edit(c, "N1003");
+        c.PostBack("CmbRecordChoser", "", new() { ["CmbRecordChoser"] = "1" });
+        Edit(c, "N1001");
         c.PostBack("GvMatchedRecord", "UPDATE", new() { ["GvMatchedRecord$ef$txtqty"] = "77" });
         Assert.Contains("OnEditUpdate()", c.Html);
         c.PostBack("", "", new() { ["btnshow1"] = "Show" });
-        Assert.Matches(@">N1003<.*?data-field=""Quantity""[^>]*>77\.000<", c.Html.Replace("\n", ""));
+        Assert.Matches(@">N1001<.*?data-field=""Quantity""[^>]*>77\.000<", c.Html.Replace("\n", ""));
 
         var d = PageClient.SignIn("CDSL");
         Edit(d, "C2006");
@@ -123,10 +124,11 @@ public class PageTests
     [Fact]
     public void ASlipSentBackForReentryLeavesTheListAndLandsInDocuments()
     {
+        var file = Path.Combine(PageClient.Root, "src", "Documents", "Off Market_C2001_1cdsl");
+        File.Delete(file);
         var c = PageClient.SignIn("CDSL");
         c.PostBack("GvMatchedRecord", "CB:ReEnter|" + SlipValue(c, "C2001") + "~ReEnterSlip~Operator");
         Assert.Equal("", Cell(c.Html, "C2001"));
-        var file = Path.Combine(PageClient.Root, "src", "Documents", "Off Market_C2001_1cdsl");
         Assert.Contains("<SlipNumber>C2001</SlipNumber>", File.ReadAllText(file));
     }
 
