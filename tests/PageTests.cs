@@ -18,6 +18,8 @@ public class PageTests
     [InlineData("CDSL", "C2002", "C2003")]
     public void SigningInOpensTodaysSlipsColouredWithTheSlipsToVerify(string dp, string highValue, string dormant)
     {
+        // Without a session (it expired), the page still answers and sends the browser back to sign in.
+        Assert.Contains("<script>SignOff();</script>", new PageClient().Send(new HttpRequestMessage(HttpMethod.Get, PageClient.PagePath)));
         var c = PageClient.SignIn(dp);
         Assert.Matches(@"title=""High Value Slip""[^>]*style=""color:Red;""", Cell(c.Html, highValue));
         Assert.Matches(@"title=""Dormant Ac Slip""[^>]*style=""color:Blue;""", Cell(c.Html, dormant));
@@ -138,7 +140,13 @@ public class PageTests
     public void ExportDownloadsThePdfOfTheDaysSlips(string dp, string slip)
     {
         var c = PageClient.SignIn(dp);
-        c.PostBack("", "", new() { ["Button1"] = "Export to PDF", ["hdnExportValue"] = "P" });
+        string page = c.Html;
+        // Each export closes its report: more exports than the report engine's 75 jobs still download.
+        for (int i = 0; i <= 75; i++)
+        {
+            c.Html = page;
+            c.PostBack("", "", new() { ["Button1"] = "Export to PDF", ["hdnExportValue"] = "P" });
+        }
         var pdf = Path.GetTempFileName();
         File.WriteAllBytes(pdf, c.Body);
         Assert.Contains(dp + "VerificationTransaction.pdf", c.Response.Content.Headers.ContentDisposition.ToString());

@@ -299,15 +299,23 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
         string[] Connectionstring_Array = connectionstring.Split(';');
         String rptFileName = Server.MapPath("..\\management\\SingleCapturingTransaction.rpt");
 
-        rptt.Load(rptFileName);
-        rptt.SetDataSource(ds.Tables[1]);
+        try
+        {
+            rptt.Load(rptFileName);
+            rptt.SetDataSource(ds.Tables[1]);
 
-        rptt.SetDatabaseLogon(Connectionstring_Array[2].Substring(Connectionstring_Array[2].IndexOf("=")).Trim(),
-                                                    Connectionstring_Array[3].Substring(Connectionstring_Array[3].IndexOf("=")).Trim(),
-                                                    Connectionstring_Array[0].Substring(Connectionstring_Array[0].IndexOf("=")).Trim(),
-                                                    Connectionstring_Array[1].Substring(Connectionstring_Array[1].IndexOf("=")).Trim(), false);
-        rptt.SetParameterValue("@feild", FormulaFieldCompName);
-        rptt.ExportToHttpResponse(ExportFormatType.PortableDocFormat, Response, true, filename);
+            rptt.SetDatabaseLogon(Connectionstring_Array[2].Substring(Connectionstring_Array[2].IndexOf("=") + 1).Trim(),
+                                                        Connectionstring_Array[3].Substring(Connectionstring_Array[3].IndexOf("=") + 1).Trim(),
+                                                        Connectionstring_Array[0].Substring(Connectionstring_Array[0].IndexOf("=") + 1).Trim(),
+                                                        Connectionstring_Array[1].Substring(Connectionstring_Array[1].IndexOf("=") + 1).Trim(), false);
+            rptt.SetParameterValue("@feild", FormulaFieldCompName);
+            rptt.ExportToHttpResponse(ExportFormatType.PortableDocFormat, Response, true, filename);
+        }
+        finally
+        {
+            rptt.Close();
+            rptt.Dispose();
+        }
     }
 
     private string Fetch_Exchange(string BenID)
@@ -587,6 +595,11 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
 
     protected void Page_Load(object sender, System.EventArgs e)
     {
+        if (HttpContext.Current.Session["userid"] == null)
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "SighOff", "<script>SignOff();</script>");
+            return;
+        }
         if (HttpContext.Current.Session["Segmentname"] != null)
         {
             string sql = HttpContext.Current.Session["Segmentname"].ToString();
@@ -611,10 +624,6 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
 
         Page.ClientScript.RegisterStartupScript(this.GetType(), "heightL", "<script>height();</script>");
 
-        if (HttpContext.Current.Session["userid"] == null)
-        {
-            Page.ClientScript.RegisterStartupScript(this.GetType(), "SighOff", "<script>SignOff();</script>");
-        }
         if (!Page.IsPostBack)
         {
             DataTable dtCompany = oDBEngine.GetDataTable(" tbl_master_company  ", "cmp_Name", "cmp_internalid='" + HttpContext.Current.Session["LastCompany"] + "' ");

@@ -1,4 +1,4 @@
-// Stand-in for Crystal Reports (CrystalDecisions.CrystalReports.Engine): loads the report file and exports its data as a plain PDF.
+// Stand-in for Crystal Reports (CrystalDecisions.CrystalReports.Engine): loads the report file, holding one of the engine's jobs until closed, and exports its data as a plain PDF.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,15 +10,32 @@ using CrystalDecisions.Shared;
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
-    public class ReportDocument
+    public class ReportDocument : IDisposable
     {
+        const int JobLimit = 75;
+        static int openJobs;
+        bool open;
         DataTable data;
         readonly List<object> parameters = new List<object>();
 
         public void Load(string filename)
         {
             if (!File.Exists(filename)) throw new FileNotFoundException("Invalid report file path.", filename);
+            lock (typeof(ReportDocument))
+            {
+                if (openJobs >= JobLimit) throw new InvalidOperationException("The report engine's job limit of " + JobLimit + " open reports has been reached.");
+                openJobs++;
+                open = true;
+            }
         }
+
+        public void Close()
+        {
+            lock (typeof(ReportDocument))
+                if (open) { openJobs--; open = false; }
+        }
+
+        public void Dispose() { Close(); }
 
         public void SetDataSource(DataTable dataTable) { data = dataTable; }
 
