@@ -602,10 +602,10 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
         }
         if (HttpContext.Current.Session["Segmentname"] != null)
         {
-            string sql = HttpContext.Current.Session["Segmentname"].ToString();
-            this.dp = sql;
-            Session["dp"] = sql;
-            hdnDPSessionValue.Value = sql;
+            string strSegmentName = HttpContext.Current.Session["Segmentname"].ToString();
+            this.dp = strSegmentName;
+            Session["dp"] = strSegmentName;
+            hdnDPSessionValue.Value = strSegmentName;
         }
         else
         {
@@ -650,9 +650,9 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
     {
 
         string strcmid = "";
-        string b;
-        string match;
-        string m;
+        string strEnteredBy;
+        string strRecordID;
+        string strEntryUserRole;
         DataTable DtbType = new DataTable();
 
         this.Page.ClientScript.RegisterStartupScript(GetType(), "heightL", "<script>PageLoad();</script>");
@@ -664,12 +664,12 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
 
         TextBox txtdpid = (TextBox)Grid.FindEditFormTemplateControl("txtdpid");
         ASPxTextBox id = (ASPxTextBox)Grid.FindEditFormTemplateControl("txtid");
-        match = id.Text;
-        ASPxTextBox User = (ASPxTextBox)Grid.FindEditFormTemplateControl("txtEntryUserRole");
-        m = User.Text;
+        strRecordID = id.Text;
+        ASPxTextBox EntryUserRole = (ASPxTextBox)Grid.FindEditFormTemplateControl("txtEntryUserRole");
+        strEntryUserRole = EntryUserRole.Text;
 
         ASPxTextBox EnteredBy = (ASPxTextBox)Grid.FindEditFormTemplateControl("txtEnteredby");
-        b = EnteredBy.Text;
+        strEnteredBy = EnteredBy.Text;
 
         string TransValue = (Grid.GetRowValues(VisibleIndex_Rec, "TransactionType")).ToString();
         ViewState["strTranTypeValue"] = (Grid.GetRowValues(VisibleIndex_Rec, "NsdlOffline_TransactionType")).ToString();
@@ -1018,14 +1018,14 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
 
         values.Clear();
         values.Add("Trantype", TransValue);
-        values.Add("RecordID", match);
+        values.Add("RecordID", strRecordID);
         values.Add("ISIN", isinbox.Text.Split('[')[0]);
         values.Add("QTY", qty.Text);
         values.Add("TranDate", Convert.ToDateTime(tradedate.Value));
-        values.Add("EntryProfileType", m != null ? m : string.Empty);
-        values.Add("EntryUser", b != null ? b : string.Empty);
+        values.Add("EntryProfileType", strEntryUserRole != null ? strEntryUserRole : string.Empty);
+        values.Add("EntryUser", strEnteredBy != null ? strEnteredBy : string.Empty);
         values.Add("AcceptReject", (AccRej.Text == "Accept" || AccRej.Text == string.Empty) ? string.Empty : "R");
-        values.Add("RejectedUser", (AccRej.Text == "Accept" || AccRej.Text == string.Empty) ? string.Empty : b);
+        values.Add("RejectedUser", (AccRej.Text == "Accept" || AccRej.Text == string.Empty) ? string.Empty : strEnteredBy);
         values.Add("RejectReason", (AccRej.Text == "Reject") ? Reason.Text : string.Empty);
 
         if (TransValue != "Demat")
