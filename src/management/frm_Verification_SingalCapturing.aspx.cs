@@ -1129,7 +1129,7 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
                     values.Add("CounterClientID", strcmpid + strcmtxt);
                 }
 
-                values.Add("OtherMarketType", ((ASPxComboBox)cmbmktto).SelectedItem.Value.ToString());
+                values.Add("OtherMarketType", cmbmktto.SelectedItem.Value.ToString());
                 values.Add("SettlementNoto", hiddensettleto.Value != "" ? hiddensettleto.Value : settltobox.Text);
                 values.Add("NSDLDPID", "");
                 values.Add("NSDLClientid", "");
@@ -1845,21 +1845,21 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
 
 
 
-        if (((ASPxGridView)this.GvMatchedRecord).GetRowValues(visibleindex, "AcceptReject".ToString()).ToString() == "Reject")
+        if (GvMatchedRecord.GetRowValues(visibleindex, "AcceptReject").ToString() == "Reject")
         {
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
                 e.Row.Cells[i].Style.Add("color", "Red");
             }
         }
-        else if (((ASPxGridView)this.GvMatchedRecord).GetRowValues(visibleindex, "AcceptReject".ToString()).ToString() == "Accept" && ((ASPxGridView)this.GvMatchedRecord).GetRowValues(visibleindex, "VerifyDateTime").ToString().Trim() == string.Empty)
+        else if (GvMatchedRecord.GetRowValues(visibleindex, "AcceptReject").ToString() == "Accept" && GvMatchedRecord.GetRowValues(visibleindex, "VerifyDateTime").ToString().Trim() == string.Empty)
         {
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
                 e.Row.Cells[i].Style.Add("color", "Black");
             }
         }
-        else if (((ASPxGridView)this.GvMatchedRecord).GetRowValues(visibleindex, "VerifyDateTime").ToString().Trim() != string.Empty)
+        else if (GvMatchedRecord.GetRowValues(visibleindex, "VerifyDateTime").ToString().Trim() != string.Empty)
         {
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
@@ -1867,7 +1867,7 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
             }
         }
 
-        Int16 highvalue = Convert.ToInt16((((ASPxGridView)this.GvMatchedRecord).GetRowValues(visibleindex, "IsHighValue")).ToString());
+        Int16 highvalue = Convert.ToInt16(GvMatchedRecord.GetRowValues(visibleindex, "IsHighValue").ToString());
 
         if (highvalue > 0)
         {
