@@ -232,7 +232,6 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
             WhichRecord = "NotVerifyRecord";
         }
 
-        SqlDataAdapter Da = new SqlDataAdapter();
         DataSet Ds = new DataSet();
         using (SqlConnection Con = new SqlConnection(ConfigurationManager.AppSettings["DBConnectionDefault"]))
         {
@@ -242,7 +241,7 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
                 Com.Parameters.AddWithValue("@date", Convert.ToDateTime(dtentrydate.Value.ToString()));
                 Com.Parameters.AddWithValue("@WhichRecord", WhichRecord); //'MatchedRecord','AllRecord','AcceptedRecord','RejectedRecord','NotVerifyRecord'
                 Com.Parameters.AddWithValue("@WhichDp", Session["dp"].ToString());
-                using (Da = new SqlDataAdapter(Com))
+                using (SqlDataAdapter Da = new SqlDataAdapter(Com))
                 {
                     Ds.Clear();
                     Da.Fill(Ds);
@@ -260,7 +259,6 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
 
         DataSet ds = new DataSet();
         string FormulaFieldCompName = string.Empty;
-        SqlDataAdapter daa = new SqlDataAdapter();
         if (ViewState["CompanyName"] != null)
         {
             FormulaFieldCompName = (ViewState["CompanyName"].ToString()) + "[" + HttpContext.Current.Session["usersegid"].ToString() + "]";
@@ -287,7 +285,7 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
                 Com.Parameters.AddWithValue("@date", Convert.ToDateTime(dtentrydate.Value.ToString()));
                 Com.Parameters.AddWithValue("@WhichRecord", "ReportRecord");
                 Com.Parameters.AddWithValue("@WhichDp", Session["dp"].ToString());
-                using (daa = new SqlDataAdapter(Com))
+                using (SqlDataAdapter daa = new SqlDataAdapter(Com))
                 {
                     ds.Clear();
                     daa.Fill(ds);
@@ -653,7 +651,7 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
         string strEnteredBy;
         string strRecordID;
         string strEntryUserRole;
-        DataTable DtbType = new DataTable();
+        DataTable DtbType;
 
         this.Page.ClientScript.RegisterStartupScript(GetType(), "heightL", "<script>PageLoad();</script>");
 
@@ -1491,7 +1489,6 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
 
     protected void ComboMarketTypeTo_Callback(object source, DevExpress.Web.ASPxClasses.CallbackEventArgsBase e)
     {
-        string sourceText = source.ToString();
         ASPxGridView Grid = GvMatchedRecord;
         ASPxComboBox cmbmktto = (ASPxComboBox)Grid.FindEditFormTemplateControl("ComboMarketTypeTo");
         string strOldSlipMarketType = this.ViewState["strTranTypeValue"].ToString();
@@ -1501,14 +1498,12 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
         string[] Param = strparameter.Split('~');
         if (Param[1] == "KeyVal")
         {
-            DataTable DtbType = new DataTable();
-            DtbType = Fetch_MarketType(strOldSlipMarketType, Param[0]);
+            DataTable DtbType = Fetch_MarketType(strOldSlipMarketType, Param[0]);
             BindCombo(cmbmktto, DtbType, "NsdlMarketType_Description", "NsdlMarketType_dpmcode");
         }
     }
     protected void GvMatchedRecord_RowUpdating(object sender, DevExpress.Web.Data.ASPxDataUpdatingEventArgs e)
     {
-        var count = values.Keys.Count;
         int RowAffected;
         using (SqlConnection Con = new SqlConnection(ConfigurationManager.AppSettings["DBConnectionDefault"]))
         {
@@ -1585,8 +1580,6 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
 
         string XMLValue = XMLBuild[1];
         string[] SlipList = XMLValue.Split(',');
-        string _strSlipValues = string.Empty;//'Slips
-        string strParameters = string.Empty;
 
         if (SlipList.Length > 0)
         {
@@ -1595,9 +1588,6 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
             if (Params2 == "SlipNumber")
             {
                 string _strSlipValues1 = SlipList[0];
-                string SpltCharCheck = _strSlipValues1.Split('~')[0];
-                _strSlipValues = _strSlipValues1.Split('~')[0];
-                strParameters = _strSlipValues1.Split('+')[0];
                 string _VerSlipType1 = _strSlipValues1.Split('~')[0];
                 string[] _VerSlipType2 = _VerSlipType1.Split(',');
                 string LengthChk = _VerSlipType2[0];
@@ -1708,9 +1698,6 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
                 string _VerSlipTypeEntryUser1 = _VerSlipTypeEntryUser.Split('~')[2];
 
                 string _strSlipValues1 = SlipList[0];//'GetValue from Array
-                string SpltCharCheck = _strSlipValues1.Split('~')[0];
-                _strSlipValues = _strSlipValues1.Split('~')[0];
-                strParameters = _strSlipValues1.Split('+')[0];
                 string _VerSlipType1 = _strSlipValues1.Split('~')[0];
                 string[] _VerSlipType2 = _VerSlipType1.Split(',');
                 string LengthChk = _VerSlipType2[0];
@@ -1733,7 +1720,6 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
                     try
                     {
                         DataSet ReEnterDATADs = new DataSet();
-                        SqlDataAdapter DatasetDa = new SqlDataAdapter();
                         using (SqlConnection Con = new SqlConnection(ConfigurationManager.AppSettings["DBConnectionDefault"]))
                         {
                             using (SqlCommand Com = new SqlCommand("Verify_DeliveryInstruction_Verification ", Con))
@@ -1744,7 +1730,7 @@ public partial class management_frm_Verification_SingalCapturing : System.Web.UI
                                 Com.Parameters.AddWithValue("@VerifierUserID", Session["userid"].ToString());
                                 Com.Parameters.AddWithValue("@WhichQuery", "ReEnterSlip");
                                 Com.Parameters.AddWithValue("@EntryUserRole", _VerSlipTypeEntryUser1);
-                                using (DatasetDa = new SqlDataAdapter(Com))
+                                using (SqlDataAdapter DatasetDa = new SqlDataAdapter(Com))
                                 {
                                     ReEnterDATADs.Clear();
                                     DatasetDa.Fill(ReEnterDATADs);
